@@ -65,6 +65,7 @@ public class MenuManager : MonoBehaviour {
 			nameInput.SetActive(false);
 		}else{
 			nameInput.SetActive(true);
+			nameUpdate = false;
 		}
 		QualitySettings.vSyncCount = 0;
 		sounds = mCamObj.GetComponents<AudioSource>();
