@@ -13,7 +13,7 @@ public class dreamloLeaderBoard
 		public string shortText;
 	}
 
-	static dreamloLeaderBoard board = new dreamloLeaderBoard();
+	static readonly dreamloLeaderBoard board = new dreamloLeaderBoard();
 	readonly List<Score> scores = new List<Score>();
 
 	public static dreamloLeaderBoard GetSceneDreamloLeaderboard() => board;
@@ -33,5 +33,5 @@ public class dreamloLeaderBoard
 	/// <summary>Best first; equal scores keep the order they came in.</summary>
 	public List<Score> ToListHighToLow() => scores.OrderByDescending(s => s.score).ToList();
 
-	internal static void Reset() => board = new dreamloLeaderBoard();
+	internal static void Reset() => board.scores.Clear();
 }
