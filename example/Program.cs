@@ -18,11 +18,9 @@ public static class Host
 		string line;
 		while (!Application.quitRequested && (line = Console.ReadLine()) != null)
 		{
+			// As the Unity player logs a script's exception and goes on, so does the host.
 			try { Run(line); }
-			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
-			{
-				Console.WriteLine("? " + e.Message);
-			}
+			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
 		}
 		// Unity saves the preferences when the player quits.
 		PlayerPrefs.Save();
@@ -55,7 +53,9 @@ public static class Host
 			case "touch": Input.SetMouse(true, float.Parse(rest)); break;
 			case "untouch": Input.SetMouse(false, Input.mousePosition.x); break;
 			case "type":
-				foreach (InputField field in Active<InputField>()) field.text = rest;
+				foreach (Image image in Active<Image>())
+			if (!image.color.Equals(Color.white)) Console.WriteLine(image.gameObject.name + ": image " + image.color);
+		foreach (InputField field in Active<InputField>()) field.text = rest;
 				break;
 			case "show": Show(); break;
 			default: throw new ArgumentException("commands: frames N, click Script.Method [int], press KEY, hold KEY, release KEY, touch X, untouch, type TEXT, show");
@@ -76,7 +76,7 @@ public static class Host
 		foreach (MonoBehaviour script in Active<MonoBehaviour>())
 		{
 			if (script.GetType().Name != parts[0]) continue;
-			MethodInfo method = script.GetType().GetMethod(parts[1]);
+			MethodInfo method = script.GetType().GetMethod(parts[1]) ?? throw new ArgumentException("no " + target);
 			object[] args = parts.Length > 2 ? new object[] { int.Parse(parts[2]) } : new object[method.GetParameters().Length];
 			method.Invoke(script, args);
 			return;
@@ -107,6 +107,8 @@ public static class Host
 		Console.WriteLine("scenes: " + string.Join(", ", names));
 		foreach (Text text in Active<Text>())
 			Console.WriteLine(text.gameObject.name + ": " + text.text.Replace("\n", " | "));
+		foreach (Image image in Active<Image>())
+			if (!image.color.Equals(Color.white)) Console.WriteLine(image.gameObject.name + ": image " + image.color);
 		foreach (InputField field in Active<InputField>())
 			Console.WriteLine(field.gameObject.name + ": [" + field.text + "]");
 		foreach (SpriteRenderer sprite in Active<SpriteRenderer>())

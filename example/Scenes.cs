@@ -166,22 +166,30 @@ public static class Scenes
 		}
 	}
 
-	/// <summary>The player, its camera with the side walls, the pointer and the line prefabs, shared by both runs.</summary>
-	static GameObject Player(Type controller, out GameObject sprite, out GameObject pointer, out GameObject lineDraw, out GameObject node)
+	/// <summary>
+	/// The player with its controller (main or tutorial, whose fields share names), sprite, effects,
+	/// the camera with the side walls and the pointer, and the line prefabs.
+	/// </summary>
+	static dynamic Player(Type controller)
 	{
 		GameObject player = Node("Player", null, controller, typeof(BoxCollider2D));
 		for (int i = 0; i < 7; i++) player.AddComponent<AudioSource>();
-		sprite = Node("Sprite", player, typeof(SpriteRenderer));
-		Node("Glow", sprite, typeof(SpriteRenderer));
+		dynamic script = player.GetComponent(controller);
+		script.Sprite = Node("Sprite", player, typeof(SpriteRenderer));
+		Node("Glow", script.Sprite, typeof(SpriteRenderer));
 		GameObject cam = At(Camera(player, 0), 0, 4, -10);
 		cam.AddComponent<ConstantPosition>();
-		Box("wallLeft", cam, -5, 0, 1, 40, "Untagged").transform.localPosition = new Vector3(-5, 0, 10);
-		Box("wallRight", cam, 5, 0, 1, 40, "Untagged").transform.localPosition = new Vector3(5, 0, 10);
-		pointer = At(Node("pointer", cam, typeof(SpriteRenderer)), 0, 0, 10);
-		Node("linePreview", pointer, typeof(LineRenderer));
-		lineDraw = PlayerLoop.KeepAsPrefab(Node("line", null, typeof(LineRenderer), typeof(SelfDestroy)));
-		node = PlayerLoop.KeepAsPrefab(Node("node", null, typeof(SpriteRenderer), typeof(SelfDestroy)));
-		return player;
+		At(Box("wallLeft", cam, 0, 0, 1, 40, "Untagged"), -5, 0, 10);
+		At(Box("wallRight", cam, 0, 0, 1, 40, "Untagged"), 5, 0, 10);
+		script.pointer = At(Node("pointer", cam, typeof(SpriteRenderer)), 0, 0, 10);
+		Node("linePreview", script.pointer, typeof(LineRenderer));
+		script.lineDraw = PlayerLoop.KeepAsPrefab(Node("line", null, typeof(LineRenderer), typeof(SelfDestroy)));
+		script.node = PlayerLoop.KeepAsPrefab(Node("node", null, typeof(SpriteRenderer), typeof(SelfDestroy)));
+		script.SplashOne = Animated("SplashOne", player, "Splash");
+		script.SplashTwo = Animated("SplashTwo", player, "Splash");
+		script.explosion = Node("explosion", player);
+		script.endAnim = Node("endAnim", player, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		return script;
 	}
 
 	static GameObject Obstacle(string name, float side, float width, Type cleanUp)
@@ -203,20 +211,12 @@ public static class Scenes
 
 	static void MainGame()
 	{
-		GameObject player = Player(typeof(PlayerController), out GameObject sprite, out GameObject pointer, out GameObject lineDraw, out GameObject node);
-		var run = player.GetComponent<PlayerController>();
-		run.Sprite = sprite;
-		run.pointer = pointer;
-		run.lineDraw = lineDraw;
-		run.node = node;
+		PlayerController run = Player(typeof(PlayerController));
+		GameObject player = run.gameObject;
 		// The characters, one shown; charMods tints each one's body.
-		run.charMods = Node("Characters", sprite);
+		run.charMods = Node("Characters", run.Sprite);
 		for (int i = 0; i < CharacterPrices.Length; i++)
 			Node("body", Node("character" + i, run.charMods), typeof(SpriteRenderer));
-		run.SplashOne = Animated("SplashOne", player, "Splash");
-		run.SplashTwo = Animated("SplashTwo", player, "Splash");
-		run.explosion = Node("explosion", player);
-		run.endAnim = Node("endAnim", player, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		run.explode = Node("explode", player, typeof(ParticleSystem), typeof(ConstantPosEx));
 		run.miniPart = Node("miniPart", player, typeof(ParticleSystem), typeof(ConstantPosEx)).GetComponent<ParticleSystem>();
 
@@ -276,16 +276,7 @@ public static class Scenes
 
 	static void MainGameTutorial()
 	{
-		GameObject player = Player(typeof(PlayerControllerTutorial), out GameObject sprite, out GameObject pointer, out GameObject lineDraw, out GameObject node);
-		var tutorial = player.GetComponent<PlayerControllerTutorial>();
-		tutorial.Sprite = sprite;
-		tutorial.pointer = pointer;
-		tutorial.lineDraw = lineDraw;
-		tutorial.node = node;
-		tutorial.SplashOne = Animated("SplashOne", player, "Splash");
-		tutorial.SplashTwo = Animated("SplashTwo", player, "Splash");
-		tutorial.explosion = Node("explosion", player);
-		tutorial.endAnim = Node("endAnim", player, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		PlayerControllerTutorial tutorial = Player(typeof(PlayerControllerTutorial));
 		GameObject canvas = Canvas();
 		tutorial.insPC = Inactive(Label("insPC", canvas, "Hold A or D to draw a line, release it to follow").gameObject);
 		tutorial.insMob = Inactive(Label("insMob", canvas, "Hold a side of the screen to draw a line, release it to follow").gameObject);

@@ -81,7 +81,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal Component GetComponent(Type type) => components.Find(c => type.IsInstanceOfType(c) && !c.destroyed);
+		public Component GetComponent(Type type) => components.Find(c => type.IsInstanceOfType(c) && !c.destroyed);
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
