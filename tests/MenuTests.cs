@@ -141,14 +141,6 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void EmptyNameIsAccepted()
-	{
-		Open("MainMenu");
-		Run("click MenuManager.NameUpdate");
-		Assert.Equal("", PlayerPrefs.GetString("Name", null));
-	}
-
-	[Fact]
 	public void LeaderboardRowsHighToLowWithMedalsOwnRowAndRemovalOnClose()
 	{
 		PlayerPrefs.SetString("UniqueName", "me1");

@@ -78,6 +78,7 @@ namespace UnityEngine
 			c.gameObject = this;
 			c.name = name;
 			components.Add(c);
+			PlayerLoop.Sync(this);
 			return c;
 		}
 
@@ -98,7 +99,7 @@ namespace UnityEngine
 			if (scene != null) PlayerLoop.objects.Add(copy);
 			copy.transform.SetParent(parent);
 			foreach (Transform child in transform.children)
-				child.gameObject.Copy(child.name, copy.transform, scene).transform.localPosition = child.localPosition;
+				child.gameObject.Copy(child.gameObject.name, copy.transform, scene);
 			return copy;
 		}
 	}
