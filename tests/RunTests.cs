@@ -59,7 +59,7 @@ public class RunTests : GameTest
 		OpenQuietRun();
 		Run("hold A", "frames 20", "release A", "frames 60");
 		Assert.True(Player.transform.position.x < -1);
-		Assert.False(Text("Instructions") != null);
+		Assert.Null(Text("Instructions"));
 	}
 
 	[Fact]
