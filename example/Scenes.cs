@@ -192,12 +192,17 @@ public static class Scenes
 		return script;
 	}
 
-	static GameObject Obstacle(string name, float side, float width, Type cleanUp)
+	/// <summary>
+	/// An obstacle: children 0 and 1 mark the gap's right and left edges, 2 either side of its centre,
+	/// each holding an "Obs" block that reaches past the side wall; child 2 is a middle block that
+	/// leaves a slot the player fits through on each side.
+	/// </summary>
+	static GameObject Obstacle(string name, Type cleanUp)
 	{
 		GameObject obstacle = Animated(name, null, "MoveOne", "MoveTwo");
 		obstacle.AddComponent(cleanUp);
-		Box("blockRight", obstacle, side, 0, width, 0.6f, "Obs");
-		Box("blockLeft", obstacle, -side, 0, width, 0.6f, "Obs");
+		Box("block", At(Node("edgeRight", obstacle), 2, 0), 6, 0, 12, 0.6f, "Obs");
+		Box("block", At(Node("edgeLeft", obstacle), -2, 0), -6, 0, 12, 0.6f, "Obs");
 		Box("blockMiddle", obstacle, 0, 0, 0.8f, 0.6f, "Obs");
 		return PlayerLoop.KeepAsPrefab(obstacle);
 	}
@@ -268,8 +273,8 @@ public static class Scenes
 		spawner.player = player;
 		spawner.backMat = new Material { name = "Background" };
 		spawner.obstacles = new GameObject[5];
-		spawner.obstacles[3] = Obstacle("Obstacle", 2, 2, typeof(SelfDestroy));
-		spawner.obstacles[4] = Obstacle("WideObstacle", 2.5f, 3, typeof(Explode));
+		spawner.obstacles[3] = Obstacle("Obstacle", typeof(SelfDestroy));
+		spawner.obstacles[4] = Obstacle("HighObstacle", typeof(Explode));
 		spawner.Coin = Collectable("Coin", "Coins", 0.6f);
 		spawner.miniCoins = Collectable("MiniCoin", "MiniCoins", 0.4f);
 	}

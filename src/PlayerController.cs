@@ -1624,9 +1624,9 @@ public class PlayerController : MonoBehaviour
 		// Both this round's coins and the banked total count toward it.
 		if (Coins + tempSavedCoins >= Mathf.Pow(5, MenuManager.playCount))
 		{
-			// The revived run shows this height plus its own y, so distance continues from the
-			// crash point.
-			PlayerPrefs.SetInt("DistSave", (int)transform.position.y);
+			// The revived run shows the distance shown now plus its own y, so distance continues
+			// from the crash point.
+			PlayerPrefs.SetInt("DistSave", (int)transform.position.y + prevDistance);
 
 			int temp = PlayerPrefs.GetInt("ViewPort", 0);
 

@@ -20,15 +20,6 @@ public class RunTests : GameTest
 	static GameObject Place(GameObject prefab, float x, float ahead)
 		=> Object.Instantiate(prefab, new Vector3(x, Y + ahead, 0), Quaternion.Euler(0, 0, 0));
 
-	/// <summary>An obstacle whose gap, as wide as the player plus twice the margin, is centred on the player.</summary>
-	static void Gap(float margin, float ahead = 2)
-	{
-		GameObject obstacle = Place(Spawner.obstacles[3], 0, ahead);
-		obstacle.transform.GetChild(0).localPosition = new Vector3(1.5f + margin, 0, 0);
-		obstacle.transform.GetChild(1).localPosition = new Vector3(-1.5f - margin, 0, 0);
-		obstacle.transform.GetChild(2).gameObject.SetActive(false);
-	}
-
 	void Crash()
 	{
 		Place(Spawner.obstacles[3], 2, 1);
@@ -86,17 +77,17 @@ public class RunTests : GameTest
 	{
 		OpenQuietRun();
 		GameObject coin = Place(Spawner.Coin, 3, 30);
-		GameObject wide = Place(Spawner.obstacles[4], 0, 300);
+		GameObject high = Place(Spawner.obstacles[4], 0, 300);
 		Run("touch 600", "frames 20", "untouch", "frames 60");
 		Assert.True(Player.transform.position.x > 1);
 		Assert.Equal(0, Camera.main.transform.position.x, 3);
 		Assert.Equal(0, Player.explode.transform.position.x, 3);
 		Run("frames 420");
 		Assert.False(coin);
-		Assert.True(wide);
+		Assert.True(high);
 		Assert.Null(Host.Active<LineRenderer>().Find(l => l.gameObject.name == "line(Clone)"));
 		Run("frames 420");
-		Assert.False(wide);
+		Assert.False(high);
 	}
 
 	[Fact]
@@ -123,14 +114,16 @@ public class RunTests : GameTest
 		Assert.Contains(Host.Active<BoxCollider2D>(), c => c.tag == "Coins" || c.tag == "MiniCoins");
 	}
 
+	/// <summary>The player passes the scene's own obstacle at an offset from its centre; the gap's edges are 2 either side.</summary>
 	[Theory]
-	[InlineData(0.05f, "Near miss! +49", 1, 0)]
-	[InlineData(0.85f, "Too close! +46", 0, 1)]
-	[InlineData(1.2f, "+43", 0, 0)]
-	public void NearMissesScoreByTheGap(float margin, string label, int nearMisses, int tooClose)
+	[InlineData(0.85f, false, "Near miss! +48", 1, 0)]
+	[InlineData(0.65f, false, "Too close! +46", 0, 1)]
+	[InlineData(0, false, "+40", 0, 0)]
+	[InlineData(-1.2f, true, "Near miss! +49", 1, 0)]
+	public void NearMissesScoreByTheGap(float offset, bool middleBlock, string label, int nearMisses, int tooClose)
 	{
 		OpenQuietRun();
-		Gap(margin);
+		Place(Spawner.obstacles[3], offset, 2).transform.GetChild(2).gameObject.SetActive(middleBlock);
 		Run("frames 30");
 		Assert.Equal(label, Text("floatingScore").text);
 		Assert.Equal(label.Split('+')[1], Text("ScoreText").text);
@@ -225,7 +218,7 @@ public class RunTests : GameTest
 	[Fact]
 	public void ReviveCostsFivePowerPlayCountAndCarriesDistanceAndScore()
 	{
-		PlayerPrefs.SetInt("ViewPort", 30);
+		PlayerPrefs.SetInt("ViewPort", 200);
 		MenuManager.prevCoins = 2;
 		OpenQuietRun();
 		Run("frames 60");
@@ -233,9 +226,16 @@ public class RunTests : GameTest
 		int distance = (int)Y;
 		Run("click PlayerController.Revive", "frames 1");
 		Assert.Equal(("MainGame", 3), (ActiveScene, MenuManager.playCount));
-		Assert.Equal((7, 2, distance), (PlayerPrefs.GetInt("ViewPort"), MenuManager.prevCoins, PlayerPrefs.GetInt("DistSave")));
+		Assert.Equal((177, 2, distance), (PlayerPrefs.GetInt("ViewPort"), MenuManager.prevCoins, PlayerPrefs.GetInt("DistSave")));
 		Run("frames 1");
+		Spawner.enabled = false;
 		Assert.Equal(("125", "200", distance.ToString()), (Player.coinPayable.text, Text("ScoreText").text, Text("distanceText").text));
+		Run("frames 60");
+		Crash();
+		distance += (int)Y;
+		Assert.Equal(distance.ToString(), Text("distanceAmountFinal").text);
+		Run("click PlayerController.Revive", "frames 2");
+		Assert.Equal((54, distance.ToString()), (PlayerPrefs.GetInt("ViewPort"), Text("distanceText").text));
 	}
 
 	[Fact]
