@@ -18,9 +18,9 @@ public static class Host
 		string line;
 		while (!Application.quitRequested && (line = Console.ReadLine()) != null)
 		{
-			// As the Unity player logs a script's exception and goes on, so does the host.
+			// A script's exception is printed where the engine calls it; here, a command that can't be read.
 			try { Run(line); }
-			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 		}
 		// Unity saves the preferences when the player quits.
 		PlayerPrefs.Save();
@@ -53,9 +53,7 @@ public static class Host
 			case "touch": Input.SetMouse(true, float.Parse(rest)); break;
 			case "untouch": Input.SetMouse(false, Input.mousePosition.x); break;
 			case "type":
-				foreach (Image image in Active<Image>())
-			if (!image.color.Equals(Color.white)) Console.WriteLine(image.gameObject.name + ": image " + image.color);
-		foreach (InputField field in Active<InputField>()) field.text = rest;
+				foreach (InputField field in Active<InputField>()) field.text = rest;
 				break;
 			case "show": Show(); break;
 			default: throw new ArgumentException("commands: frames N, click Script.Method [int], press KEY, hold KEY, release KEY, touch X, untouch, type TEXT, show");
@@ -69,7 +67,7 @@ public static class Host
 
 	static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 
-	/// <summary>A UI button's call: the named method of the named script in a loaded scene.</summary>
+	/// <summary>A UI button's call: the named method of the named script in a loaded scene, made in the next frame.</summary>
 	static void Click(string target)
 	{
 		string[] parts = target.Split(new[] { '.', ' ' }, 3);
@@ -78,7 +76,8 @@ public static class Host
 			if (script.GetType().Name != parts[0]) continue;
 			MethodInfo method = script.GetType().GetMethod(parts[1]) ?? throw new ArgumentException("no " + target);
 			object[] args = parts.Length > 2 ? new object[] { int.Parse(parts[2]) } : new object[method.GetParameters().Length];
-			method.Invoke(script, args);
+			PlayerLoop.Click(() => method.Invoke(script, args));
+			Frames(1);
 			return;
 		}
 		throw new ArgumentException("no " + parts[0] + " in the loaded scenes");
@@ -112,7 +111,7 @@ public static class Host
 		foreach (InputField field in Active<InputField>())
 			Console.WriteLine(field.gameObject.name + ": [" + field.text + "]");
 		foreach (SpriteRenderer sprite in Active<SpriteRenderer>())
-			Console.WriteLine(sprite.gameObject.name + " at " + (Vector2)sprite.transform.position);
+			Console.WriteLine(sprite.gameObject.name + " at " + (Vector2)sprite.transform.position + (sprite.color.Equals(Color.white) ? "" : " " + sprite.color));
 		foreach (LineRenderer line in Active<LineRenderer>())
 			Console.WriteLine(line.gameObject.name + " from " + (Vector2)line.positions[0] + " to " + (Vector2)line.positions[1]);
 	}

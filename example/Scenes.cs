@@ -221,7 +221,7 @@ public static class Scenes
 		// The characters, one shown; charMods tints each one's body.
 		run.charMods = Node("Characters", run.Sprite);
 		for (int i = 0; i < CharacterPrices.Length; i++)
-			Node("body", Node("character" + i, run.charMods), typeof(SpriteRenderer));
+			Node("body" + i, Node("character" + i, run.charMods), typeof(SpriteRenderer));
 		run.explode = Node("explode", player, typeof(ParticleSystem), typeof(ConstantPosEx));
 		run.miniPart = Node("miniPart", player, typeof(ParticleSystem), typeof(ConstantPosEx)).GetComponent<ParticleSystem>();
 

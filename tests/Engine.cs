@@ -23,7 +23,12 @@ public abstract class GameTest : IDisposable
 		Console.SetOut(output);
 	}
 
-	public void Dispose() => Console.SetOut(console);
+	/// <summary>A script's exception is printed and the frame goes on, so a test fails on it here.</summary>
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Assert.DoesNotContain("error:", output.ToString());
+	}
 
 	/// <summary>Loads the scene the host builds, as the loads in the scripts do, and runs a first frame.</summary>
 	protected void Open(string scene)

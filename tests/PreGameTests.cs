@@ -180,13 +180,11 @@ public class ShopTests : GameTest
 	public void FirstPlayGoesToTheTutorialLaterOnesToTheGame()
 	{
 		Open("PreGameShop");
-		Run("click ShopManager.Play");
-		Assert.True(Find<ShopManager>().adScreen.activeSelf);
-		Run("frames 2");
+		Run("click ShopManager.Play", "frames 1");
 		Assert.Equal("MainGameTutorial", ActiveScene);
 		Assert.Equal(1, PlayerPrefs.GetInt("FirstGame"));
 		Open("PreGameShop");
-		Run("click ShopManager.Play", "frames 1");
+		Run("click ShopManager.Play");
 		Assert.Equal("MainGame", ActiveScene);
 	}
 
