@@ -136,7 +136,6 @@ public static class Scenes
 		manager.info = Label("info", manager.messageBox);
 		manager.ClaimCoinMessageBox = Inactive(Label("ClaimCoinMessageBox", canvas, "Claim 15 coins, or 30 with an ad").gameObject);
 		manager.EarnRewardText = Label("EarnRewardText", canvas, "Watch an ad for coins").gameObject;
-		manager.adScreen = Inactive(Label("adScreen", canvas, "Loading...").gameObject);
 	}
 
 	static void PreGameShop()
@@ -186,8 +185,6 @@ public static class Scenes
 		script.lineDraw = PlayerLoop.KeepAsPrefab(Node("line", null, typeof(LineRenderer), typeof(SelfDestroy)));
 		script.node = PlayerLoop.KeepAsPrefab(Node("node", null, typeof(SpriteRenderer), typeof(SelfDestroy)));
 		script.SplashOne = Animated("SplashOne", player, "Splash");
-		script.SplashTwo = Animated("SplashTwo", player, "Splash");
-		script.explosion = Node("explosion", player);
 		script.endAnim = Node("endAnim", player, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		return script;
 	}

@@ -9,7 +9,7 @@ namespace EasyMobile
 {
 	public enum RewardedAdNetwork { None }
 	public enum InterstitialAdNetwork { None }
-	public enum BannerAdPosition { Top, Bottom }
+	public enum BannerAdPosition { Bottom }
 
 	public class AdLocation
 	{

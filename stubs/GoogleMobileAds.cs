@@ -1,26 +1,17 @@
 // Stand-in for the AdMob plug-in (GoogleMobileAds.Api), an ad service that is not rebuilt:
 // an interstitial loads on a later frame, and once shown the viewer closes it two seconds later.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
 	public class AdRequest
 	{
-		public List<string> TestDevices { get; private set; } = new List<string>();
-
 		public class Builder
 		{
-			readonly AdRequest request = new AdRequest();
+			public Builder AddTestDevice(string deviceId) => this;
 
-			public Builder AddTestDevice(string deviceId)
-			{
-				request.TestDevices.Add(deviceId);
-				return this;
-			}
-
-			public AdRequest Build() => request;
+			public AdRequest Build() => new AdRequest();
 		}
 	}
 

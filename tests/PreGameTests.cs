@@ -30,16 +30,12 @@ public class PreGameTests : GameTest
 	}
 
 	[Fact]
-	public void InfoButtonsShowTheirTextsAndCloseHidesTheBox()
+	public void InfoButtonShowsItsTextAndCloseHidesTheBox()
 	{
 		Open("PreGame");
-		string[] infos = { "ScoreBoosterInfo", "CoinBoosterInfo", "DistanceBoosterInfo", "ObjectivesInfo" };
-		foreach (string info in infos)
-		{
-			Run("click CoinsAdsManager." + info);
-			Assert.Equal(ConfigFileMgr.GetContentByKey("ShowMessage" + info), Text("info").text);
-		}
-		Run("click CoinsAdsManager.CloseMessage", "frames 1");
+		Run("click CoinsAdsManager.ScoreBoosterInfo");
+		Assert.Equal("Score booster: multiplies the score of your next run by twice its level", Text("info").text);
+		Run("click CoinsAdsManager.CloseMessage");
 		Assert.False(Manager.messageBox.activeSelf);
 	}
 

@@ -48,8 +48,12 @@ public class RunTests : GameTest
 	{
 		SystemInfo.deviceType = DeviceType.Handheld;
 		OpenQuietRun();
-		Run("hold A", "frames 20", "release A", "frames 60");
-		Assert.True(Player.transform.position.x < -1);
+		Run("hold A", "frames 20");
+		float pointerX = Player.pointer.transform.position.x;
+		Assert.True(pointerX < -1);
+		Assert.Equal(pointerX, Host.Active<LineRenderer>().Find(l => l.gameObject.name == "line(Clone)").positions[1].x, 3);
+		Run("release A", "frames 60");
+		Assert.Equal(pointerX, Player.transform.position.x, 3);
 		Assert.Null(Text("Instructions"));
 	}
 
@@ -110,8 +114,14 @@ public class RunTests : GameTest
 	public void CoinsSpawnBetweenConsecutiveObstacles()
 	{
 		Open("MainGame");
-		Run("frames 1200");
-		Assert.Contains(Host.Active<BoxCollider2D>(), c => c.tag == "Coins" || c.tag == "MiniCoins");
+		BoxCollider2D coin = null;
+		for (int i = 0; i < 10 && coin == null; i++)
+		{
+			Run("frames 120");
+			coin = Host.Active<BoxCollider2D>().Find(c => c.tag == "Coins" || c.tag == "MiniCoins");
+		}
+		float[] obstacles = Host.Active<Animation>().Where(a => a.gameObject.name == "Obstacle(Clone)").Select(a => a.transform.position.y).OrderBy(y => y).ToArray();
+		Assert.InRange(coin.transform.position.y, obstacles[^2], obstacles[^1]);
 	}
 
 	/// <summary>The player passes the scene's own obstacle at an offset from its centre; the gap's edges are 2 either side.</summary>

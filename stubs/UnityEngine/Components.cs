@@ -7,9 +7,8 @@ namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Pause() => isPlaying = false;
+		public void Play() { }
+		public void Pause() { }
 	}
 
 	/// <summary>A clip plays for its length in game time, then stops.</summary>
@@ -42,7 +41,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Component
 	{
 		public Color color = Color.white;
-		public Sprite sprite;
 	}
 
 	public class LineRenderer : Component

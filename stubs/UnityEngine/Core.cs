@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 	}
 
-	public enum KeyCode { None, A, D, Escape, LeftArrow, RightArrow }
+	public enum KeyCode { A, D, Escape, LeftArrow, RightArrow }
 
 	public static class Input
 	{
@@ -73,16 +73,16 @@ namespace UnityEngine
 		public static int height { get; set; } = 1280;
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Handheld, Desktop }
 
 	public static class SystemInfo
 	{
 		public static DeviceType deviceType { get; set; } = DeviceType.Desktop;
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android }
 
-	public enum SystemLanguage { Arabic, English, Unknown }
+	public enum SystemLanguage { Arabic, English }
 
 	public static class Application
 	{

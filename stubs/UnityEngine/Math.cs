@@ -63,15 +63,13 @@ namespace UnityEngine
 
 		public override bool Equals(object other) => other is Vector3 v && this == v;
 		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
-		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
-	/// <summary>Rotations are kept as Euler angles: nothing in the game turns.</summary>
+	/// <summary>A rotation; nothing in the game turns, so none is kept.</summary>
 	public struct Quaternion
 	{
-		public Vector3 eulerAngles;
-		public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
-		public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
+		public static Quaternion Euler(float x, float y, float z) => new Quaternion();
+		public static Quaternion Euler(Vector3 euler) => new Quaternion();
 	}
 
 	public struct Color

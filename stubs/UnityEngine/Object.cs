@@ -24,20 +24,19 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
 			=> Instantiate(original, position, rotation, null);
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent)
 		{
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-			GameObject copy = source.Copy(source.name + "(Clone)", parent, parent ? parent.gameObject.scene : PlayerLoop.ActiveScene);
+			GameObject copy = original.Copy(original.name + "(Clone)", parent, parent ? parent.gameObject.scene : PlayerLoop.ActiveScene);
 			copy.transform.position = position;
 			PlayerLoop.Sync(copy);
-			return original is GameObject ? (T)(Object)copy : (T)(Object)copy.GetComponent(original.GetType());
+			return copy;
 		}
 
 		// Takes effect at the end of the frame, or once the given seconds of game time have passed.
-		public static void Destroy(Object obj, float t = 0) => PlayerLoop.DestroyLater(obj, t);
+		public static void Destroy(GameObject obj, float t = 0) => PlayerLoop.DestroyLater(obj, t);
 	}
 
 	public sealed class GameObject : Object
@@ -78,7 +77,6 @@ namespace UnityEngine
 			c.gameObject = this;
 			c.name = name;
 			components.Add(c);
-			PlayerLoop.Sync(this);
 			return c;
 		}
 
@@ -157,11 +155,7 @@ namespace UnityEngine
 			set => localPosition = parentTransform ? value - parentTransform.position : value;
 		}
 
-		public Transform parent
-		{
-			get => parentTransform;
-			set => SetParent(value);
-		}
+		public Transform parent => parentTransform;
 
 		// Keeps the local position, so a scene file's layout reads the same under any parent.
 		public void SetParent(Transform newParent)
