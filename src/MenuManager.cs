@@ -81,6 +81,9 @@ public class MenuManager : MonoBehaviour {
 			audioImage.color  = new Color32(255,255,255,255); 
 			AudioListener.pause = false;
 		}
+		if(PlayerPrefs.GetInt("PostFX",1) == 0){
+			fxImage.color  = new Color32(60,60,60,255); 
+		}
 
 		Time.timeScale = 1;
 		
@@ -127,10 +130,11 @@ public class MenuManager : MonoBehaviour {
 		}
 
 		// The rows are built once after the panel opens. If the list is still empty, loadList
-		// stays true and the check runs again next frame.
+		// stays true, the list is read again and the check runs again next frame.
 		if(loadList){
 			if(scoreList.Count == 0){
                 ConfigFileMgr.SetTextContent(leaderLoadingText, "LeaderLoadingText");
+				scoreList = dl.ToListHighToLow();
 			}else{
 				leaderLoadingText.text = string.Empty;
 				// At most 200 rows are created.
@@ -244,9 +248,10 @@ public class MenuManager : MonoBehaviour {
 			leaderboard = false;
 			loadList = true; 
 		}else{
-			// This local list shadows the field. It only sets how many existing rows get destroyed
-			// when the panel closes.
-			List<dreamloLeaderBoard.Score> scoreList = dl.ToListHighToLow(); 
+			// This local list is the one the rows were built from, so it sets how many rows get
+			// destroyed when the panel closes. No rows are built while the panel is closed.
+			List<dreamloLeaderBoard.Score> scoreList = this.scoreList; 
+			loadList = false;
 			if(scoreList.Count == 0){
                 ConfigFileMgr.SetTextContent(leaderLoadingText, "MenuManagerLeaderLoadingText");
 			}else{

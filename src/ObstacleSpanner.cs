@@ -35,9 +35,9 @@ public class ObstacleSpanner : MonoBehaviour {
 		if(player.transform.position.y < 400){
 			// Lerping by 2.5% each frame, so the colour fades in gradually and the speed depends
 			// on frame rate.
-			backMat.color = Color32.Lerp(backMat.color,colBlue,0.025f);
+			backMat.color = Color.Lerp(backMat.color,colBlue,0.025f);
 		}else{
-			backMat.color = Color32.Lerp(backMat.color,colPurple,0.025f);
+			backMat.color = Color.Lerp(backMat.color,colPurple,0.025f);
 		}
 
 		timer += Time.deltaTime;

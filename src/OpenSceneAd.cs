@@ -96,6 +96,10 @@ public class OpenSceneAd : MonoBehaviour {
 		// again.
 		if(_adFinished || time > 300){
 			StartCoroutine(UnloadAdScene());
+			if(_interstitialAd != null){
+				_interstitialAd.Destroy();
+			}
+			_interstitialAd = null;
 			_adFinished = false;
 			time = 0;
 			AFScoreTrackEvent();

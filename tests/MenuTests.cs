@@ -158,6 +158,7 @@ public class MenuTests : GameTest
 		Assert.Equal("Me", rows.GetChild(3).GetChild(2).GetComponent<Text>().text);
 		Assert.Equal(102, ((Color32)rows.GetChild(3).GetComponent<Image>().color).a);
 		Assert.Equal(255, ((Color32)rows.GetChild(4).GetComponent<Image>().color).a);
+		board.AddScore("New", 1);
 		Run("click MenuManager.LeaderboardLaunch", "frames 1");
 		Assert.Equal(0, rows.childCount);
 		Assert.False(Menu.leaderBoard.activeSelf);
@@ -171,6 +172,9 @@ public class MenuTests : GameTest
 		Run("click MenuManager.LeaderboardLaunch", "frames 1");
 		Assert.Equal("Loading...", Text("leaderLoadingText").text);
 		Assert.Equal(0, Menu.parentBoard.transform.childCount);
+		dreamloLeaderBoard.GetSceneDreamloLeaderboard().AddScore("Ann", 5);
+		Run("frames 2");
+		Assert.Equal(1, Menu.parentBoard.transform.childCount);
 	}
 
 	[Fact]
