@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour
 
 	public Text coinPayable;
 
-	bool showReview = true;
+	bool showRevive = true;
 
 	int prevDistance;
 	public Text coinsAmountFinal;
@@ -144,11 +144,11 @@ public class PlayerController : MonoBehaviour
 		colorPalet[2] = new Color32(251, 174, 69, 255);
 		colorPalet[3] = new Color32(114, 96, 169, 255);
 
-		int ccc = PlayerPrefs.GetInt("CharColor", 0);
+		int colorIndex = PlayerPrefs.GetInt("CharColor", 0);
 
 		for(int i = 0; i < charMods.transform.childCount; i++)
         {
-			charMods.transform.GetChild(i).GetChild(0).GetComponent<SpriteRenderer>().color = colorPalet[ccc];
+			charMods.transform.GetChild(i).GetChild(0).GetComponent<SpriteRenderer>().color = colorPalet[colorIndex];
 		}
 
 		characters = Sprite.transform.GetChild(1).gameObject;
@@ -165,7 +165,7 @@ public class PlayerController : MonoBehaviour
 			}
         }
 
-		showReview = true;
+		showRevive = true;
 
 		// Coins carried over from a revive start this run's count.
 		Coins = MenuManager.prevCoins;
@@ -986,7 +986,7 @@ public class PlayerController : MonoBehaviour
 					Time.timeScale = 0;
 				}
 
-				if (Time.timeScale < 0.8f && showReview)
+				if (Time.timeScale < 0.8f && showRevive)
 				{
 					ReviveObj.gameObject.SetActive(true);
 				}
@@ -1012,14 +1012,14 @@ public class PlayerController : MonoBehaviour
 				}
 
 				coinsAmountFinal.text = Coins.ToString();
-				int distanceShit = (int)transform.position.y + prevDistance;
+				int finalDistance = (int)transform.position.y + prevDistance;
 				if (distanceBooster != 0)
 				{
-					distanceAmountFinal.text = (distanceShit * 2 * distanceBooster).ToString();
+					distanceAmountFinal.text = (finalDistance * 2 * distanceBooster).ToString();
 				}
 				else
 				{
-					distanceAmountFinal.text = distanceShit.ToString();
+					distanceAmountFinal.text = finalDistance.ToString();
 				}
 
 				finishScore.text = Score.ToString();
@@ -1030,10 +1030,10 @@ public class PlayerController : MonoBehaviour
 
 				finishHighScore.text = PlayerPrefs.GetInt("AmbientOcculsion", 0).ToString();
 
-				int PBDistance = PlayerPrefs.GetInt("ViewPort", 0);
+				int bankedCoins = PlayerPrefs.GetInt("ViewPort", 0);
 
 				// This round's final coins are added to the banked total kept under "ViewPort".
-				PlayerPrefs.SetInt("ViewPort", Coins + PBDistance);
+				PlayerPrefs.SetInt("ViewPort", Coins + bankedCoins);
 				// The best score is kept under "AmbientOcculsion". This same stored value is what
 				// gets sent to the leaderboard.
 				if (Score > PlayerPrefs.GetInt("AmbientOcculsion", 0))
@@ -1628,26 +1628,26 @@ public class PlayerController : MonoBehaviour
 			// from the crash point.
 			PlayerPrefs.SetInt("DistSave", (int)transform.position.y + prevDistance);
 
-			int temp = PlayerPrefs.GetInt("ViewPort", 0);
+			int bankedCoins = PlayerPrefs.GetInt("ViewPort", 0);
 
 			// The cost comes out of the banked total under "ViewPort". That total already includes
 			// this round's coins, which the crash branch added when the score was first set.
-			temp -= (int)Mathf.Pow(5, MenuManager.playCount);
+			bankedCoins -= (int)Mathf.Pow(5, MenuManager.playCount);
 
-			PlayerPrefs.SetInt("ViewPort", temp);
+			PlayerPrefs.SetInt("ViewPort", bankedCoins);
 
 			// Carries into the next scene the smaller of this round's coins and the remaining
 			// bank. The score saved for that scene loses 100 per carried coin, because Update adds
 			// Coins * 100 again.
-			if (temp >= Coins)
+			if (bankedCoins >= Coins)
 			{
 				MenuManager.prevCoins = Coins;
 				ScoreClamped -= Coins * 100;
 			}
 			else
 			{
-				MenuManager.prevCoins = temp;
-				ScoreClamped -= temp * 100;
+				MenuManager.prevCoins = bankedCoins;
+				ScoreClamped -= bankedCoins * 100;
 			}
 
 			PlayerPrefs.SetInt("ScoreSave", ScoreClamped);
@@ -1677,7 +1677,7 @@ public class PlayerController : MonoBehaviour
 	public void NoRevive()
 	{
 		ReviveObj.SetActive(false);
-		showReview = false;
+		showRevive = false;
 
 		PlayerPrefs.SetInt("DB", 0);
 
@@ -1733,8 +1733,8 @@ public class PlayerController : MonoBehaviour
 		// The reward adds Coins to the bank a second time, so the round's coins count twice. The
 		// button is hidden so the reward is claimed only once.
 		coinsAmountFinal.text = (2 * Coins).ToString();
-		int temp = PlayerPrefs.GetInt("ViewPort", 0);
-		PlayerPrefs.SetInt("ViewPort", Coins + temp);
+		int bankedCoins = PlayerPrefs.GetInt("ViewPort", 0);
+		PlayerPrefs.SetInt("ViewPort", Coins + bankedCoins);
 
 		doubleCoinButton.gameObject.SetActive(false);
 	}
