@@ -130,9 +130,8 @@ public class ShopManager : MonoBehaviour
         }
     }
 
-    public void BuyChar(int num)
+    public void BuyChar(int charNum)
     {
-        int charNum = num;
         // An owned character is simply selected. Otherwise the price is parsed from the item's
         // price text, which must hold a plain integer.
         if ((boughtChars & (1 << charNum)) == (1 << charNum))
