@@ -111,13 +111,13 @@ public class OpenSceneAd : MonoBehaviour {
 	}
 	
 	public void AFScoreTrackEvent() {
-		string ScoreTAG = @"MainScene";
-		int timeTrack = PlayerPrefs.GetInt(ScoreTAG, 0);
+		string eventName = @"MainScene";
+		int eventSent = PlayerPrefs.GetInt(eventName, 0);
 		// The "MainScene" event is sent only on the first ever run, and the stored flag prevents
 		// repeats.
-		if (timeTrack == 0) {
-			AFWrapper.TrackEvent(ScoreTAG, @"1");
-			PlayerPrefs.SetInt(ScoreTAG, 1);
+		if (eventSent == 0) {
+			AFWrapper.TrackEvent(eventName, @"1");
+			PlayerPrefs.SetInt(eventName, 1);
 		}
 	}
 	
